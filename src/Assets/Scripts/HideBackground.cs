@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class HideBackground : MonoBehaviour {
+	void HideBg() {
+		renderer.enabled = false;
+	}
+}

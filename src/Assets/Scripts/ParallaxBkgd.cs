@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class ParallaxBkgd : MonoBehaviour {
+
+	private float      originalX;
+	private Vector3    originalOffset;
+	
+	public  float bkgdDistance;
+	public  float worldDistance;
+	
+	
+	void Start() {
+		originalOffset = transform.localPosition;
+		originalX      = transform.position.x;
+	}
+	
+	void Update() {
+		float dx = (transform.position.x - originalX) / worldDistance;
+		Vector3 v = originalOffset;
+		v.x += dx * bkgdDistance;
+		transform.localPosition = v;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+public class QualityTime : MonoBehaviour
+{
+	void OnPreRender()
+	{
+	}
+}

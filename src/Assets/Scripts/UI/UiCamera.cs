@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class UiCamera : MonoBehaviour
+{
+	
+	public void Awake()
+	{
+		camera.orthographicSize = Screen.height / 2;
+	}
+}

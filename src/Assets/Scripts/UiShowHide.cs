@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class UiShowHide : MonoBehaviour
+{
+	public void UiShow()
+	{
+		gameObject.active = true;
+	}
+	
+	public void UiHide()
+	{
+		gameObject.active = false;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Darkness : MonoBehaviour {
+
+	void Awake () {
+		renderer.enabled=false;
+	}
+	
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class OrientationManager : MonoBehaviour {
+	public static DeviceOrientation currentDeviceOrientation = DeviceOrientation.LandscapeLeft;
+}
