@@ -46,6 +46,7 @@ public class HelpDialogController : MonoBehaviour {
 		showingtip = 0;
 		stateHelp = STATE_GREETING;
 		bAlreadyHelped = true;
+		PlayerPrefs.SetInt("AlreadyHelped", 1);
 		UpdateSprites();
 	}
 	

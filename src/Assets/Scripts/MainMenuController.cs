@@ -146,6 +146,7 @@ public class MainMenuController : MonoBehaviour {
 	void Awake() {
 		// Make sure audio is on, sometimes game gets killed spuriously before turning it back up
 		AudioListener.volume = 1.0f;
+		GameOptions.Init();
 
 		trackIsLocked = new bool[TRACKCOUNT];
 		states = new Transform[STATE_COUNT];

@@ -36,7 +36,7 @@ public class MusicPlayer : MonoBehaviour {
 		parity = 0;
 		nextLevel = i;
 		if(!playing) {
-			StartCoroutine(PlayMusic(0));
+			StartCoroutine(PlayMusic(i));
 		}
 	}
 	

@@ -9,6 +9,7 @@ public class AchievementMgr : MonoBehaviour {
 		int x=PlayerPrefs.GetInt(s,0);		// Get achievement key
 		if (x==0) {							// If not achieved
 			PlayerPrefs.SetInt(s,1);		// Save achieved
+			notification.Notify(s);			// toast it
 		}
 	}
 	

@@ -119,6 +119,10 @@ public class CarSounds : MonoBehaviour {
 			return;	
 		}
 		lastTimeCalled=t;
+
+		if( onImpact != null ) {
+           onImpact(vol);
+        }
 	}
 	
 	private void PlayImpactSound( float volume) {
