@@ -12,8 +12,11 @@ public abstract class Scene {
 	const float FRAME = 1 / 32f;					// exact in binary, so clocks add up to whole values
 	List<GameObject> built = new List<GameObject>();
 
+	// each test starts the program afresh: an empty scene, and the options not yet read
 	protected Scene() {
 		Host.Reset();
+		typeof(GameOptions).GetField("inited", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+		GameOptions.sounds = true;
 	}
 
 	protected GameObject Obj(string name, Transform parent = null, float x = 0, float y = 0) {
@@ -79,6 +82,21 @@ public abstract class Scene {
 
 	protected static object Field(object o, string name) {
 		return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+	}
+
+	// a truck with four driven wheels
+	protected GasController Truck() {
+		GasController gc = Add<GasController>("Truck1");
+		gc.gameObject.AddComponent<Rigidbody>();
+		foreach (string wheel in new[] { "wheelLF", "wheelRF", "wheelLR", "wheelRR" }) {
+			Add<Rigidbody>(wheel, gc.transform).gameObject.AddComponent<ConfigurableJoint>().targetAngularVelocity = Vector3.right;
+			gc.transform.Find(wheel).gameObject.AddComponent<DriveTrain>();
+		}
+		return gc;
+	}
+
+	protected static Collision Hit(Collider c, float force, float x = 0, float y = 0) {
+		return new Collision { collider = c, impactForceSum = new Vector3(0, force, 0), contacts = new[] { new ContactPoint { point = new Vector3(x, y, 0) } } };
 	}
 
 	// a collider on the player's layer, as trigger messages from physics carry it
