@@ -144,11 +144,8 @@ namespace UnityEngine {
 				objects.Remove(go);
 			} else if (o && !(o is Transform)) {
 				o.destroyed = true;
-				Component c = o as Component;
-				if (c) {
-					c.gameObject.components.Remove(c);
-					if (c is MonoBehaviour) Wake((MonoBehaviour)c);
-				}
+				if (o is Component) ((Component)o).gameObject.components.Remove((Component)o);
+				if (o is MonoBehaviour) Wake((MonoBehaviour)o);
 			}
 		}
 
