@@ -30,7 +30,6 @@ namespace UnityEngine {
 	// a box of the size the scene sets, around its transform's position
 	public class Collider : Component {
 		public Vector3 size = Vector3.one;
-		public bool isTrigger;
 
 		public Bounds bounds { get { return new Bounds(transform.position, size); } }
 

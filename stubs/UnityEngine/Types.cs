@@ -9,14 +9,12 @@ namespace UnityEngine {
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
-		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 	}
 
 	public struct Vector3 {
 		public float x, y, z;
 
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) : this(x, y, 0) {}
 
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
@@ -73,7 +71,6 @@ namespace UnityEngine {
 		public float r, g, b, a;
 
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public Color(float r, float g, float b) : this(r, g, b, 1) {}
 
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
 		public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
@@ -136,15 +133,15 @@ namespace UnityEngine {
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum KeyCode { None, Escape, Menu }
+	public enum KeyCode { Escape, Menu }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum iPhoneGeneration { Unknown, iPhone, iPhone3G, iPhone3GS, iPodTouch1Gen, iPodTouch2Gen, iPodTouch3Gen, iPhone4, iPodTouch4Gen }
-	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight }
-	public enum QualityLevel { Fastest, Fast, Simple, Good, Beautiful, Fantastic }
+	public enum iPhoneGeneration { Unknown, iPhone, iPhone3G, iPodTouch1Gen, iPodTouch2Gen, iPhone4, iPodTouch4Gen }
+	public enum DeviceOrientation { LandscapeLeft, LandscapeRight }
+	public enum QualityLevel { Simple, Good }
 	public enum AudioRolloffMode { Logarithmic, Linear }
-	public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic }
-	public enum ConfigurableJointMotion { Locked, Limited, Free }
-	public enum JointDriveMode { None, Position, Velocity }
+	public enum CollisionDetectionMode { Discrete, ContinuousDynamic }
+	public enum ConfigurableJointMotion { Locked, Free }
+	public enum JointDriveMode { None, Velocity }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
 	public class RequireComponent : Attribute {
