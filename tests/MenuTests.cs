@@ -14,8 +14,10 @@ public class MenuTests : Scene {
 		mmc = Add<MainMenuController>("Menu");
 		foreach (FieldInfo f in typeof(MainMenuController).GetFields()) {
 			if (f.FieldType == typeof(Transform)) {
-				f.SetValue(mmc, Obj(f.Name).transform);
-				((Transform)f.GetValue(mmc)).gameObject.AddComponent<NextRaceText>().gameObject.AddComponent<TextMesh>();
+				GameObject root = Obj(f.Name);
+				root.AddComponent<TextMesh>();
+				root.AddComponent<NextRaceText>();
+				f.SetValue(mmc, root.transform);
 			} else if (f.FieldType == typeof(TextMesh)) {
 				f.SetValue(mmc, Add<TextMesh>(f.Name));
 			}
@@ -46,6 +48,7 @@ public class MenuTests : Scene {
 		LoaderVerify loader = Add<LoaderVerify>("Loader");
 		loader.url = "http://127.0.0.1:" + port + "/st.txt";
 		Load();
+		System.IO.TextWriter console = Console.Out;
 		System.IO.StringWriter printed = new System.IO.StringWriter();
 		Console.SetOut(printed);
 		try {
@@ -55,7 +58,7 @@ public class MenuTests : Scene {
 				Host.Frame(0.02f);
 			}
 		} finally {
-			Console.SetOut(new System.IO.StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+			Console.SetOut(console);
 			server.Close();
 		}
 		Assert.False(Host.Running(loader));
@@ -82,7 +85,7 @@ public class MenuTests : Scene {
 			new[] { "Options", "tStateOptions" }, new[] { "MainFromOptions", "tStateMain" }, new[] { "HowToPlay", "tStateHowToPlay" },
 			new[] { "Play", "tStateLocSelect" }, new[] { "EventLoc2", "tStateEventSelect2" }, new[] { "BackToEventSelect", "tStateEventSelect2" },
 			new[] { "EventLoc1", "tStateEventSelect" }, new[] { "ExitGame", "tStateMain" } }) {
-			TextMesh said = typeof(MainMenuController).GetField(step[1]).GetValue(mmc) is Transform t ? t.GetComponent<TextMesh>() : null;
+			TextMesh said = ((Transform)typeof(MainMenuController).GetField(step[1]).GetValue(mmc)).GetComponent<TextMesh>();
 			said.text = "";
 			mmc.SendMessage(step[0]);
 			Assert.Equal(step[1], Shown());
