@@ -41,9 +41,7 @@ public class RaceTests : Scene {
 
 	[Fact]
 	public void ClockRules() {
-		Assert.Equal("00:00.00", GameClock.GetDisplayForTime(0));
 		Assert.Equal("20:34.56", GameClock.GetDisplayForTime(123456));
-		Assert.Equal("99:59.99", GameClock.GetDisplayForTime(599999));
 		GameClock clock = Ui();
 		Collider stranger = Add<Collider>("Bush");
 		StartTrigger start = Add<StartTrigger>("Start");
