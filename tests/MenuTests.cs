@@ -121,7 +121,7 @@ public class MenuTests : Scene {
 		Menu();
 		PlayerPrefs.SetInt("cont", 1);
 		PlayerPrefs.SetInt("PlayMode", 1);
-		PlayerPrefs.SetInt("ValueScore0", 6525);
+		PlayerPrefs.SetInt("ValueScore0", 7020);
 		Transform select = mmc.tStateEventSelect;
 		RaceButtonText scored = Add<RaceButtonText>("Race1", select);
 		RaceButtonText unscored = Add<RaceButtonText>("Race2", select);
@@ -145,10 +145,10 @@ public class MenuTests : Scene {
 		Host.Frame(0.02f);
 		Assert.Equal("tStateEventSelect", Shown());
 		Assert.Equal("RACE 2", select.GetComponent<TextMesh>().text);
-		Assert.Equal("01:05.25", scored.GetComponentInChildren<TextMesh>().text);
+		Assert.Equal("01:10.20", scored.GetComponentInChildren<TextMesh>().text);
 		Assert.Equal(0.75f, scored.GetComponent<PackedSprite>().color.r);
 		Assert.Equal("RACE 2", unscored.GetComponentInChildren<TextMesh>().text);
-		Assert.Equal("01:05.25", Clock(cd.ps));
+		Assert.Equal("01:10.20", Clock(cd.ps));
 		Assert.True(cd.renderer.enabled);
 		Assert.True(name.hidden);
 		Assert.False(lock2.hidden);

@@ -11,7 +11,7 @@ public class TrackButtonScore : MonoBehaviour {
 		if(!cd)
 			return;
 		
-		cd.SetTime(score * (1/100.0f));
+		cd.SetTime((score + 0.5f) * (1/100.0f));		// half a hundredth, so truncated digits keep the score
 		cd.ShowTime();
 		
 		// Hide trackname brutally
