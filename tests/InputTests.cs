@@ -105,5 +105,9 @@ public class InputTests : Scene {
 		Touch(345, 210, TouchPhase.Began);
 		Assert.Equal("Down", Anim(second.GetComponent<PackedSprite>()));
 		Assert.Equal("Normal", Anim(first.GetComponent<PackedSprite>()));
+		Touch(345, 210, TouchPhase.Ended);
+		Object.Destroy(second.gameObject);
+		Touch(345, 210, TouchPhase.Began);
+		Assert.Equal("Down", Anim(first.GetComponent<PackedSprite>()));
 	}
 }

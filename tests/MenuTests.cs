@@ -114,6 +114,10 @@ public class MenuTests : Scene {
 			new[] { mmc.tmGetReadyRaceName, mmc.tmGetReadyLocalBestTime, mmc.tmGetReadyCurrentScore }.Select(tm => tm.text));
 		Key(KeyCode.Escape);
 		Assert.Equal("tStateEventSelect", Shown());
+		PlayerPrefs.SetInt("EventLoc", 1);
+		for (int i = 10; i < 20; i++) PlayerPrefs.SetInt("ValueScore" + i, 100);
+		mmc.SendMessage("StartNextEvent");
+		Assert.Equal("SNOWY PEAK RACE 1", mmc.tmGetReadyLocationName.text + " " + mmc.tmGetReadyRaceName.text);
 	}
 
 	[Fact]

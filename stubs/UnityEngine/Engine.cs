@@ -145,7 +145,10 @@ namespace UnityEngine {
 			} else if (o && !(o is Transform)) {
 				o.destroyed = true;
 				if (o is Component) ((Component)o).gameObject.components.Remove((Component)o);
-				if (o is MonoBehaviour) Wake((MonoBehaviour)o);
+				if (o is MonoBehaviour) {
+					Wake((MonoBehaviour)o);
+					if (((MonoBehaviour)o).awake) Call((MonoBehaviour)o, "OnDestroy", null);
+				}
 			}
 		}
 

@@ -741,7 +741,8 @@ public class MainMenuController : MonoBehaviour {
 				break;
 			}
 		}
-		return i;
+		// All ten scored: back to the location's first race.
+		return adjust + i % 10;
 	}
 	
 	void BackToEventSelect() {

@@ -11,11 +11,11 @@ public class ParallaxBkgd : MonoBehaviour {
 	
 	void Start() {
 		originalOffset = transform.localPosition;
-		originalX      = transform.position.x;
+		originalX      = transform.parent.position.x;
 	}
 	
 	void Update() {
-		float dx = (transform.position.x - originalX) / worldDistance;
+		float dx = (transform.parent.position.x - originalX) / worldDistance;
 		Vector3 v = originalOffset;
 		v.x += dx * bkgdDistance;
 		transform.localPosition = v;

@@ -28,7 +28,7 @@ public class TouchHandler : MonoBehaviour
 		GameInput.Register(this, layerId);
 	}
 	
-	public virtual void OnDestroyed()
+	public virtual void OnDestroy()
 	{
 		GameInput.Unregister(this, layerId);
 	}
@@ -50,7 +50,7 @@ public class TouchHandler : MonoBehaviour
 		}
 		
 		OnDisableWasCalled = true;
-		OnDestroyed();
+		OnDestroy();
 	}
 
 	public virtual int TouchBegan(Vector3 v)

@@ -20,6 +20,7 @@ public class DarknessTrigger : MonoBehaviour {
 	
 	void OnTriggerEnter(Collider other) {						// make us dark
 		if (other.gameObject.layer==8 &&						// is player
+			enabled &&											// level has a darkness overlay
 			!bRunning) {										// not already running
 			go=other.gameObject;
 			bRunning=true;										// prevent re-entry
