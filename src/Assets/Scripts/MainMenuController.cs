@@ -236,7 +236,7 @@ public class MainMenuController : MonoBehaviour {
 			UpdateLocks();
 			if (PlayerPrefs.GetInt("EventLoc",0) == 1) {
 				eventLoc  = 1;
-				eventBase = STATE_LOADING;
+				eventBase = 10;
 			} else {
 				eventLoc = 0;
 				eventBase = 0;
@@ -244,7 +244,7 @@ public class MainMenuController : MonoBehaviour {
 
 			int countScores = 0;
 			// Find out if we're done.
-			for (int i=eventBase;i<eventBase+STATE_LOADING;++i) {
+			for (int i=eventBase;i<eventBase+10;++i) {
 				int v = PlayerPrefs.GetInt("ValueScore" + i,-1);
 				if (v > -1) {
 					++countScores;
@@ -252,11 +252,11 @@ public class MainMenuController : MonoBehaviour {
 			}
 			
 			bool showedCongrats = false;
-			if (countScores == STATE_LOADING) {
+			if (countScores == 10) {
 				ShowFinalScores();
 				showedCongrats = (PlayerPrefs.GetInt("CongratsShown",0) != 0);
 			}
-			if (countScores == STATE_LOADING && !showedCongrats) {
+			if (countScores == 10 && !showedCongrats) {
 				PlayerPrefs.SetInt("CongratsShown",1);
 				if (eventLoc == 1) {
 					SetState(STATE_LOC2SCORES);
