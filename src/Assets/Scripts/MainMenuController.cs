@@ -230,8 +230,8 @@ public class MainMenuController : MonoBehaviour {
 
 		}
 		ReadLocks();
-		bool isOK = (PlayerPrefs.GetInt("cont",0) == 1);
-		if (isOK) {
+		bool isContinuing = (PlayerPrefs.GetInt("cont",0) == 1);
+		if (isContinuing) {
 			UnlockAllTracks();
 			UpdateLocks();
 			if (PlayerPrefs.GetInt("EventLoc",0) == 1) {
