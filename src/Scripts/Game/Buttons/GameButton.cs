@@ -13,7 +13,7 @@ public class GameButton : TouchHandlerUiShowHide
 	Camera renderCamera;
 	public Camera useCamera;
 	
-	int buttonState = 1;
+	int buttonState = BUTTON_NORMAL;
 
 	Vector3 startScale;
 	float currentScale = 1.0f;
@@ -97,9 +97,9 @@ public class GameButton : TouchHandlerUiShowHide
 	public override int TouchBegan(Vector3 v) {
 		if(Touched(v)) {
 			TouchMoved(v);
-			return 1;
+			return RESULT_HANDLED;
 		}
-		return 0;
+		return RESULT_IGNORED;
 	}
 	
 	public override void TouchMoved(Vector3 v) {

@@ -64,9 +64,9 @@ public class GameButtonMulti : TouchHandlerUiShowHide
 	public override int TouchBegan(Vector3 v) {
 		if(Touched(v)) {
 			TouchMoved(v);
-			return 1;
+			return RESULT_HANDLED;
 		}
-		return 0;
+		return RESULT_IGNORED;
 	}
 	
 	public override void TouchMoved(Vector3 v) {

@@ -26,7 +26,7 @@ public class GameInput : MonoBehaviour
 			
 		singleton = this;
 		inputLists = new LinkedList<TouchHandler>[COUNT_LAYERS];
-		for(int i=0;i<3;i++) {
+		for(int i=0;i<COUNT_LAYERS;i++) {
 			inputLists[i] = new LinkedList<TouchHandler>();
 		}
 		
@@ -72,7 +72,7 @@ public class GameInput : MonoBehaviour
 				LinkedList<TouchHandler> ll = inputLists[i];
 				bool bBreak = false;
 				foreach(var s in ll) {
-				  if(s.TouchBegan(t.position) == 1) {
+				  if(s.TouchBegan(t.position) == TouchHandler.RESULT_HANDLED) {
 					bBreak = true;
 					th = s.touchHandlerId;
 					break;
