@@ -14,7 +14,7 @@ public class GatherBighorn : MonoBehaviour {
 	int ignoreBeyondThisX;
 	
 	void Awake() {
-		this.ignoreBeyondThisX = (int)((float)Screen.width*8/10.0f);
+		this.ignoreBeyondThisX = (int)(Screen.width*8/10.0f);
 		
 		Transform t = transform.Find("/@Ui/@Announce");
 		if(t) {
@@ -23,9 +23,9 @@ public class GatherBighorn : MonoBehaviour {
 		
 		if( (iPhoneSettings.generation == iPhoneGeneration.iPhone4) ||
 			(iPhoneSettings.generation == iPhoneGeneration.iPodTouch4Gen)) {
-			distSqr = (float)(50*50);
+			distSqr = 50*50;
 		} else { // other devices
-			distSqr = (float)(25*25);
+			distSqr = 25*25;
 		}
 		c = Camera.mainCamera;
 		enabled = false;

@@ -30,8 +30,8 @@ public class ClockDisplay : MonoBehaviour {
 	
 	void UpdateTime() {
 
-		((AutoSpriteBase)ps[SLOT_DOT]).PlayAnim("Dot");			// show dot between seconds and hundredths
-		((AutoSpriteBase)ps[SLOT_COLON]).PlayAnim("Colon");		// show colon between minutes and seconds
+		ps[SLOT_DOT].PlayAnim("Dot");			// show dot between seconds and hundredths
+		ps[SLOT_COLON].PlayAnim("Colon");		// show colon between minutes and seconds
 		
 		timerWholeSeconds=(int)timer;										// integer part only
 
