@@ -13,10 +13,10 @@ public class Suspension : MonoBehaviour {
 		rigidbody.mass = 7.7f;
 	
 		// Find the Mesh below this Wheel
-		var dt = 0;
+		var i = 0;
 		Transform t = null;
-		for (; dt<transform.childCount; dt++) {
-			t = transform.GetChild(dt);
+		for (; i<transform.childCount; i++) {
+			t = transform.GetChild(i);
 			if (t.GetComponent<DriveTrain>() != null) {
 				break;
 			}
