@@ -72,7 +72,7 @@ public class MainMenuController : MonoBehaviour {
 	
 	Transform[] states;
 	
-	int nowState = 0;
+	int nowState = STATE_NONE;
 
 	const int TRACKCOUNT = 20;
 	bool[] trackIsLocked;
